@@ -17,19 +17,19 @@ public class PlayerController : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Here v is the horizontal axis and h the vertical one, and opposite keys cancel out to 0.
-        float v = (Input.GetKey(KeyCode.LeftArrow) ? -speed : 0.0f) +
+        // Opposite keys cancel out to 0.
+        float horizontal = (Input.GetKey(KeyCode.LeftArrow) ? -speed : 0.0f) +
                  (Input.GetKey(KeyCode.RightArrow) ? speed : 0.0f);
-        float h = (Input.GetKey(KeyCode.UpArrow) ? speed : 0.0f) +
+        float vertical = (Input.GetKey(KeyCode.UpArrow) ? speed : 0.0f) +
                  (Input.GetKey(KeyCode.DownArrow) ? -speed : 0.0f);
-        Vector2 movement = new Vector2(v, h);
+        Vector2 movement = new Vector2(horizontal, vertical);
 
         // Setting velocity directly gives no acceleration, and the body stops as soon as the keys
         // are released.
         playerBody.velocity = movement;
 
-        playerAnimator.SetFloat("Horizontal", v);
-        playerAnimator.SetFloat("Vertical", h);
+        playerAnimator.SetFloat("Horizontal", horizontal);
+        playerAnimator.SetFloat("Vertical", vertical);
         // With two keys held, diagonal movement has a magnitude of speed·√2.
         playerAnimator.SetFloat("Magnitude", movement.magnitude);
     }
